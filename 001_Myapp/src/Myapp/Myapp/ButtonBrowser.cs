@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Myapp
+{
+    public class ButtonBrowser : Button
+    {
+        public ButtonBrowser()
+        {
+        }
+    }
+}

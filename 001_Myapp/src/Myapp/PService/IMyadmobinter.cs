@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Myapp
+{
+	public interface IMyadmobinter
+	{
+        void Show();
+        void ShowMe();
+    }
+
+}

@@ -1,0 +1,8 @@
+namespace Myapp
+{
+	public interface IMycompress
+	{
+		void Extract(string filename);
+		void ExtractShow(string filename);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Myapp
+{
+	public interface IMydownload
+	{
+        void DownloadMe(string urlfile);
+        void DownloadNow(string urlfile);
+        void DownloadNow(string urlfile, Message message);
+    }
+}

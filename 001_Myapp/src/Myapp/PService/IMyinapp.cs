@@ -1,0 +1,8 @@
+namespace Myapp
+{
+	public interface IMyinapp
+	{
+        void BuyMe();
+        void RestoreMe();
+    }
+}

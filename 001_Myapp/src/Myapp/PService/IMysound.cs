@@ -1,0 +1,7 @@
+namespace Myapp
+{
+	public interface IMysound
+	{
+		void Play(string filename);
+	}
+}

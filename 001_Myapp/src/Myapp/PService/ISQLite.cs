@@ -1,0 +1,9 @@
+using SQLite.Net;
+
+namespace Myapp
+{
+    public interface ISQLite
+    {
+        SQLiteConnection GetConnection();
+    }
+}
