@@ -66,7 +66,7 @@ namespace Myapp
 		{
 			Settings.ShowMe = false;
 			var md = (Gadget)e.SelectedItem;
-			var details = new DetailGadget();
+			var details = new DetailStore();
 			details.BindingContext = md;
 			Navigation.PushAsync(details);
 		}

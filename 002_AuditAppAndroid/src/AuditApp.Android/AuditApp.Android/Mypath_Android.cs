@@ -3,6 +3,7 @@ using System.IO;
 using Xamarin.Forms;
 using Myapp.Droid;
 
+[assembly: Dependency(typeof(Myapp.Droid.Mypath_Android))]
 namespace Myapp.Droid
 {
     public class Mypath_Android:IMypath

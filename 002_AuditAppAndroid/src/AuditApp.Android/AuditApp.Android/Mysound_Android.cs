@@ -4,6 +4,7 @@ using System.IO;
 using Myapp.Droid;
 using Android.Media;
 
+[assembly: Dependency(typeof(Myapp.Droid.Mysound_Android))]
 namespace Myapp.Droid
 {
     public class Mysound_Android:IMysound
