@@ -62,7 +62,7 @@ namespace Xamarin.Forms.Platform.Android
 
 		public static void Report(string line) { Log.Add(line); }
 
-		// The Android OS: starts the activity marked MainLauncher = true on a fresh UI thread.
+		// The Android OS: starts the activity marked MainLauncher = true on a fresh UI thread, with the app's Personal folder.
 		public static void Start(Assembly assembly)
 		{
 			Ui = new UiThread();
@@ -71,6 +71,7 @@ namespace Xamarin.Forms.Platform.Android
 			Log.Clear();
 			MessagingCenter.Clear();
 			appAssembly = assembly;
+			Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal, Environment.SpecialFolderOption.Create));
 			var type = assembly.GetTypes().First(t => t.GetCustomAttribute<global::Android.App.ActivityAttribute>()?.MainLauncher == true);
 			((global::Android.App.Activity)Activator.CreateInstance(type)).Create(new global::Android.OS.Bundle());
 		}

@@ -68,7 +68,8 @@ namespace Myapp
 
 			MessagingCenter.Subscribe<Store, Message>(this, "Status", (sender, message) =>
 			{
-				GetData(message.foldername, message.filename, message.order,message.level);
+				if (stackLoading.IsVisible)
+					GetData(message.foldername, message.filename, message.order,message.level);
 				
 			}); 
 		}

@@ -97,6 +97,7 @@ namespace Myapp
              MessagingCenter.Subscribe<Store, Message> (this, "Status", (sender, message) =>
              {
                            
+                  if (stackLoading.IsVisible)
                   GetData(message.foldername,message.filename,message.order,message.level);
     
              }

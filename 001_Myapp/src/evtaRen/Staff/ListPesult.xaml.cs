@@ -31,13 +31,13 @@ namespace Myapp
                 }
                 Helpers.Settings.ShowAds += 1;
             }
-            dummy = App.PesultDatabase.GetItemsAll();
         }
 
         protected override void OnAppearing()
         {
             base.OnAppearing();
             Helpers.Settings.ShowMe = true;
+            dummy = App.PesultDatabase.GetItemsAll();
             List1.ItemsSource = dummy;
             GASConnect.Track_App_Page("evtaren.ListPesult");
         }

@@ -55,6 +55,7 @@ namespace Myapp
                 Settings.ShowAds = (Settings.ShowAds + 1);
             }
             MessagingCenter.Subscribe<Store, Message>(this, "Status", (sender, message) => {
+            if (stackLoading.IsVisible)
             GetData(message.foldername, message.filename, message.order, message.level);
             });
 		}
