@@ -59,7 +59,7 @@ namespace Myapp
       Helpers.Settings.ShowMe = false;
       Store store = (Store)e.SelectedItem;
       DetailStore ds = new DetailStore();
-      ds.BindingContext = store;
+      ds.BindingContext = new Gadget(store.brand, store.pricenew, store.priceold);
       Navigation.PushAsync(ds);
     }
     void Search1_SearchButtonPressed(object sender, System.EventArgs e)

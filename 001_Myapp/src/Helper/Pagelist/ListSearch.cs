@@ -69,7 +69,7 @@ namespace Myapp
 			Settings.ShowMe = false;
 			var md = (Store)e.SelectedItem;
 			var details = new DetailStore();
-			details.BindingContext = md;
+			details.BindingContext = new Gadget(md.brand, md.pricenew, md.priceold);
 			Navigation.PushAsync(details);
 		}
 		private void Search1_SearchButtonPressed(object sender, EventArgs e)

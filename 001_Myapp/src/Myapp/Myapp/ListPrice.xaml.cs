@@ -71,7 +71,7 @@ namespace Myapp
 
             var item = e.SelectedItem as Store;
             DetailStore detail = new DetailStore();
-            detail.BindingContext = item;
+            detail.BindingContext = new Gadget(item.brand, item.pricenew, item.priceold);
             this.Navigation.PushAsync(detail);
         }
 

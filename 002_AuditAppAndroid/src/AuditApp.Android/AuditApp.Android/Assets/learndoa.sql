@@ -40,3 +40,5 @@ INSERT INTO Store VALUES ('a5', 'b1', 1, 5, 'رَبِّ اغْفِرْ لِي و
 INSERT INTO Store VALUES ('a5', 'b2', 2, 5, 'رَبَّنَا آتِنَا فِي الدُّنْيَا حَسَنَةً', 'Iqra 5 halaman 2', 'Iqra 5 page 2', 'Ya Tuhan kami berilah kami kebaikan di dunia', 'Our Lord, give us good in this world');
 INSERT INTO Store VALUES ('a6', 'b1', 1, 6, 'رَبَّنَا آتِنَا فِي الدُّنْيَا حَسَنَةً', 'Iqra 6 halaman 1', 'Iqra 6 page 1', 'Ya Tuhan kami berilah kami kebaikan di dunia', 'Our Lord, give us good in this world');
 INSERT INTO Store VALUES ('a6', 'b2', 2, 6, 'بِاسْمِكَ اللَّهُمَّ أَحْيَا وَأَمُوتُ', 'Iqra 6 halaman 2', 'Iqra 6 page 2', 'Dengan nama-Mu ya Allah aku hidup dan aku mati', 'In Your name O Allah, I live and I die');
+-- Cities for the prayer times (GadgetDatabase.GetKeyon): itemid is the city's id on the server
+INSERT INTO Gadget (itemid, gadget) VALUES (83, 'Jakarta'), (12, 'Bandung'), (45, 'Surabaya'), (102, 'Yogyakarta'), (7, 'Medan');
