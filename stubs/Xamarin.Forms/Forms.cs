@@ -12,11 +12,11 @@ namespace Xamarin.Forms
 {
 	public enum TargetPlatform { Other, iOS, Android, WinPhone, Windows }
 	public enum TextAlignment { Start, Center, End }
-	public enum FontAttributes { None, Bold, Italic }
-	public enum GridUnitType { Absolute, Star, Auto }
-	public enum Aspect { AspectFit, AspectFill, Fill }
+	public enum FontAttributes { None, Bold }
+	public enum GridUnitType { Star, Auto }
+	public enum Aspect { AspectFit }
 	public enum StackOrientation { Vertical, Horizontal }
-	[Flags] public enum AbsoluteLayoutFlags { None = 0, XProportional = 1, YProportional = 2, WidthProportional = 4, HeightProportional = 8, PositionProportional = 3, SizeProportional = 12, All = 15 }
+	public enum AbsoluteLayoutFlags { None, All }
 
 	public struct Color
 	{
@@ -47,7 +47,7 @@ namespace Xamarin.Forms
 	public struct LayoutOptions
 	{
 		public string Name { get; private set; }
-		public static readonly LayoutOptions Start = new LayoutOptions { Name = "Start" }, Center = new LayoutOptions { Name = "Center" },
+		public static readonly LayoutOptions Center = new LayoutOptions { Name = "Center" },
 			End = new LayoutOptions { Name = "End" }, FillAndExpand = new LayoutOptions { Name = "FillAndExpand" },
 			StartAndExpand = new LayoutOptions { Name = "StartAndExpand" };
 	}
@@ -214,12 +214,7 @@ namespace Xamarin.Forms
 		internal void SendClicked() { Clicked?.Invoke(this, EventArgs.Empty); }
 	}
 
-	public class TextChangedEventArgs : EventArgs
-	{
-		public TextChangedEventArgs(string oldTextValue, string newTextValue) { OldTextValue = oldTextValue; NewTextValue = newTextValue; }
-		public string OldTextValue { get; private set; }
-		public string NewTextValue { get; private set; }
-	}
+	public class TextChangedEventArgs : EventArgs { }
 
 	public class InputView : View
 	{
@@ -231,7 +226,7 @@ namespace Xamarin.Forms
 		public string Text
 		{
 			get { return text; }
-			set { var old = text; text = value; if (old != value) TextChanged?.Invoke(this, new TextChangedEventArgs(old, value)); }
+			set { var old = text; text = value; if (old != value) TextChanged?.Invoke(this, new TextChangedEventArgs()); }
 		}
 	}
 
@@ -270,12 +265,7 @@ namespace Xamarin.Forms
 	public class HtmlWebViewSource : WebViewSource { public string Html { get; set; } }
 	public class WebView : View { public WebViewSource Source { get; set; } }
 
-	public class ValueChangedEventArgs : EventArgs
-	{
-		public ValueChangedEventArgs(double oldValue, double newValue) { OldValue = oldValue; NewValue = newValue; }
-		public double OldValue { get; private set; }
-		public double NewValue { get; private set; }
-	}
+	public class ValueChangedEventArgs : EventArgs { }
 
 	public class Slider : View
 	{
@@ -286,7 +276,7 @@ namespace Xamarin.Forms
 		public double Value
 		{
 			get { return value; }
-			set { var old = this.value; this.value = Math.Max(Minimum, Math.Min(Maximum, value)); if (old != this.value) ValueChanged?.Invoke(this, new ValueChangedEventArgs(old, this.value)); }
+			set { var old = this.value; this.value = Math.Max(Minimum, Math.Min(Maximum, value)); if (old != this.value) ValueChanged?.Invoke(this, new ValueChangedEventArgs()); }
 		}
 	}
 

@@ -115,7 +115,7 @@ namespace Xamarin.Forms.Platform.Android
 
 		static void Draw(Element element, StringBuilder text, string indent)
 		{
-			if (element is VisualElement visual && !visual.IsVisible) return;
+			if (element == null || element is VisualElement visual && !visual.IsVisible) return;
 			var name = element.XName == null ? "" : element.XName + " ";
 			string line = null;
 			if (element is Button || element is InputView || element is Slider || element is ListView)

@@ -28,6 +28,10 @@ namespace Myapp.Tests
 
 			Phone.Do("tap Button2");
 			Assert.Equal(1, Phone.Logged("MediaPlayer plays " + Personal("a0/mp3/a0b1.mp3")));
+
+			File.Delete(Personal("a0/mp3/a0b1.mp3"));
+			Phone.Do("tap Button2");
+			Assert.Equal(1, Phone.Logged("MediaPlayer plays " + Personal("a0/mp3/a0b1.mp3")));
 		}
 
 		[Fact]
