@@ -82,7 +82,6 @@ namespace Xamarin.Forms
 		readonly Dictionary<BindableProperty, Binding> bindings = new Dictionary<BindableProperty, Binding>();
 		object context, applied;
 		bool contextSet;
-		internal BindableObject InheritFrom;
 
 		public object BindingContext
 		{
@@ -96,10 +95,11 @@ namespace Xamarin.Forms
 			applied = BindingContext;
 			foreach (var pair in bindings) Apply(pair.Key, pair.Value);
 			OnBindingContextChanged();
-			foreach (var child in InheritedBy()) if (!child.contextSet) child.ContextChanged();
+			foreach (var child in Kids) if (!child.contextSet) child.ContextChanged();
 		}
 
-		internal virtual IEnumerable<BindableObject> InheritedBy() { return Enumerable.Empty<BindableObject>(); }
+		internal virtual BindableObject InheritFrom { get { return null; } }
+		internal virtual IEnumerable<Element> Kids { get { return Enumerable.Empty<Element>(); } }
 
 		protected virtual void OnBindingContextChanged() { }
 
@@ -127,9 +127,8 @@ namespace Xamarin.Forms
 		Element parent;
 		internal readonly Dictionary<string, object> NameScope = new Dictionary<string, object>();
 		internal string XName;
-		public Element Parent { get { return parent; } set { parent = value; InheritFrom = value; if (value != null) ContextChanged(); } }
-		internal virtual IEnumerable<Element> Kids { get { return Enumerable.Empty<Element>(); } }
-		internal override IEnumerable<BindableObject> InheritedBy() { return Kids; }
+		public Element Parent { get { return parent; } set { parent = value; if (value != null) ContextChanged(); } }
+		internal override BindableObject InheritFrom { get { return parent; } }
 	}
 
 	public static class NameScopeExtensions

@@ -38,6 +38,9 @@ namespace Xamarin.Forms.Platform.Android
 			return ran;
 		}
 
+		// Runs the UI thread until the app is idle: what a tap or a page's start sets off is done (or waits on a timer).
+		internal void Settle() { Pump(5, 0.15); }
+
 		internal void Pump(double seconds, double idleSeconds)
 		{
 			var end = DateTime.Now.AddSeconds(seconds);
@@ -79,7 +82,7 @@ namespace Xamarin.Forms.Platform.Android
 		internal static void Show(Application application)
 		{
 			application.MainPage.SendAppearing();
-			Ui.Pump(5, 0.15);
+			Ui.Settle();
 		}
 
 		internal static Task<string> ShowAlert(string title, string message, params string[] buttons)
@@ -199,10 +202,10 @@ namespace Xamarin.Forms.Platform.Android
 					alert.Answer.SetResult(answer);
 					break;
 				case "wait": Ui.Pump(words.Length > 1 ? Number(words[1], 600) : 2, 1e6); break;
-				case "open": Open(words[1], words.Length > 2 ? line.Substring(line.IndexOf(words[1]) + words[1].Length).Trim() : null); break;
+				case "open": Open(words[1], words.Length > 2 ? words[2] : null); break;
 				default: throw new CommandError("unknown command: " + verb);
 			}
-			Ui.Pump(5, 0.15);
+			Ui.Settle();
 			return Render();
 		}
 

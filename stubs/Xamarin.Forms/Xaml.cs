@@ -2,6 +2,7 @@
 // the page's class, sets the attribute values it can convert and names each x:Name in the page's name scope.
 // Markup extensions ({...}) and attached layout properties (AbsoluteLayout.LayoutBounds, ...) are skipped.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -12,14 +13,20 @@ namespace Xamarin.Forms.Xaml
 	public static class Extensions
 	{
 		static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2009/xaml";
+		static readonly Dictionary<string, XElement> roots = new Dictionary<string, XElement>();
 
 		public static TXaml LoadFromXaml<TXaml>(this TXaml view, Type callingType) where TXaml : Element
 		{
-			var assembly = callingType.Assembly;
-			var root = assembly.GetManifestResourceNames().Where(n => n.EndsWith(".xaml"))
-				.Select(n => XDocument.Load(assembly.GetManifestResourceStream(n)).Root)
-				.First(r => (string)r.Attribute(X + "Class") == callingType.FullName);
-			Fill(view, root, view);
+			if (!roots.ContainsKey(callingType.FullName))
+			{
+				var assembly = callingType.Assembly;
+				foreach (var name in assembly.GetManifestResourceNames().Where(n => n.EndsWith(".xaml")))
+				{
+					var root = XDocument.Load(assembly.GetManifestResourceStream(name)).Root;
+					roots[(string)root.Attribute(X + "Class")] = root;
+				}
+			}
+			Fill(view, roots[callingType.FullName], view);
 			return view;
 		}
 
