@@ -1,5 +1,6 @@
 // Stand-in for SQLite.Net-PCL (not served by any registry here): a connection that runs SQL with ? parameters,
-// maps rows to objects by column name, and inserts objects honouring [PrimaryKey, AutoIncrement].
+// one statement a command (what follows the first is not run), maps rows to objects by column name, and inserts
+// objects honouring [PrimaryKey, AutoIncrement].
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -28,6 +29,9 @@ namespace SQLite.Net
 		SqliteCommand Command(string sql, object[] args)
 		{
 			var command = connection.CreateCommand();
+			var end = sql.IndexOf(';');
+			while (end >= 0 && SQLitePCL.raw.sqlite3_complete(sql.Substring(0, end + 1)) == 0) end = sql.IndexOf(';', end + 1);
+			if (end >= 0) sql = sql.Substring(0, end + 1);
 			var parts = args.Length == 0 ? new[] { sql } : sql.Split('?');
 			command.CommandText = parts[0];
 			for (var i = 1; i < parts.Length; i++)

@@ -34,7 +34,8 @@ namespace Myapp.Droid
         {
             try
             {
-                var data = await new HttpClient().GetByteArrayAsync(baseurl + urlfile);
+                using var client = new HttpClient();
+                var data = await client.GetByteArrayAsync(baseurl + urlfile);
                 var path = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 File.WriteAllBytes(Path.Combine(path, urlfile), data);
                 return true;

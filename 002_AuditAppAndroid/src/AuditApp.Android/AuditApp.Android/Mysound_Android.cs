@@ -29,6 +29,7 @@ namespace Myapp.Droid
                 };
             }catch(Exception e)
             {
+                player.Release();
             }
             
         }

@@ -17,7 +17,9 @@ namespace Myapp.Droid
             {
                 using (var script = new StreamReader(Android.App.Application.Context.Assets.Open("learndoa.sql")))
                 {
-                    connection.Execute(script.ReadToEnd());
+                    // a command runs one statement: the script's statements one by one (its texts hold no ;)
+                    foreach (var statement in script.ReadToEnd().Split(';'))
+                        if (statement.Trim().Length > 0) connection.Execute(statement);
                 }
             }
             return connection;
