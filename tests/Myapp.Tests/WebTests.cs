@@ -25,6 +25,12 @@ namespace Myapp.Tests
 
 			Phone.Do("pick 1");
 			Assert.Contains("\"Doa sesudah makan 2.3\"", Phone.WaitFor("== Detail Doa =="));
+
+			// the same row picked again opens it again
+			Phone.Do("back", "pick 1");
+			Assert.Contains("\"Doa sesudah makan 2.3\"", Phone.WaitFor("== Detail Doa =="));
+			Phone.Do("back", "back", "pick 1");
+			Assert.Contains("== Doa Level 2 ==", Phone.WaitFor("row 3"));
 		}
 
 		[Fact]
@@ -37,6 +43,8 @@ namespace Myapp.Tests
 			Assert.DoesNotContain("tidur", screen);
 			Phone.Do("pick 1");
 			Assert.Contains("\"Doa sebelum makan 1.3\"", Phone.WaitFor("== Detail Doa =="));
+			Phone.Do("back", "pick 1");
+			Assert.Contains("\"Doa sebelum makan 1.3\"", Phone.WaitFor("== Detail Doa =="));
 
 			Phone.Do("back", "back", "type 1 zakat", "tap Button2");
 			Assert.Contains("[alert] Data Kosong", Phone.WaitFor("Data Kosong"));
@@ -46,11 +54,14 @@ namespace Myapp.Tests
 		public void Myprice_lists_the_items_in_the_range_and_opens_their_detail()
 		{
 			Phone.Start();
-			Phone.Do("open Myprice", "type 1 7", "type 2 8", "tap Button2");
+			Assert.Contains("Maksimal:", Phone.Do("open Myprice", "type 1 7", "tap Button2", "type 2 delapan", "tap Button2"));
+			Phone.Do("type 2 8", "tap Button2");
 			var screen = Phone.WaitFor("row 6");
 			Assert.Contains("row 1: 1 | Doa untuk orang tua 7.1", screen);
 			Assert.DoesNotContain("row 7", screen);
 			Phone.Do("pick 6");
+			Assert.Contains("\"Doa bangun tidur 8.3\"", Phone.WaitFor("== Detail Doa =="));
+			Phone.Do("back", "pick 6");
 			Assert.Contains("\"Doa bangun tidur 8.3\"", Phone.WaitFor("== Detail Doa =="));
 		}
 
@@ -63,6 +74,8 @@ namespace Myapp.Tests
 			Assert.Contains("row 1: 3 | Doa bangun tidur 8.3", screen);
 			Assert.DoesNotContain("row 21", screen);
 			Phone.Do("pick 20");
+			Assert.Contains("\"Doa sebelum makan 2.2\"", Phone.WaitFor("== Detail Doa =="));
+			Phone.Do("back", "pick 20");
 			Assert.Contains("\"Doa sebelum makan 2.2\"", Phone.WaitFor("== Detail Doa =="));
 		}
 
@@ -78,8 +91,8 @@ namespace Myapp.Tests
 				Assert.Contains("== Bandung ==", screen);
 				Assert.Contains("row 1: 1 | 04:29", screen);
 				Assert.Contains("[alert] Set Alarm?: Tambahkan alarm jadwal Subuh?", Phone.Do("pick 1"));
-				Phone.Do("answer Yes");
-				Assert.Equal(1, Phone.Logged("alarm: Subuh at 16140"));
+				Phone.Do("answer Yes", "pick 1", "answer Yes");
+				Assert.Equal(2, Phone.Logged("alarm: Subuh at 16140"));
 
 				Myconstants.lokasi = new Lokasi { latitude = -6.6, longitude = 106.8 };
 				Phone.Do("back", "open ListStore2");
@@ -103,8 +116,8 @@ namespace Myapp.Tests
 			var screen = Phone.WaitFor("Last update");
 			Assert.Contains("row 2: Metro TV | World News Ramadhan | 17:30", screen);
 			Assert.DoesNotContain("row 3", screen);
-			Phone.Do("pick 2", "answer Yes");
-			Assert.Equal(1, Phone.Logged("alarm: World News Ramadhan at 63000"));
+			Phone.Do("pick 2", "answer Yes", "pick 2", "answer Yes");
+			Assert.Equal(2, Phone.Logged("alarm: World News Ramadhan at 63000"));
 		}
 
 		[Fact]

@@ -125,6 +125,8 @@ namespace Myapp
 				var extracted = await connect.ExtractAsync(archiveName);
 				if(extracted)
 					Device.BeginInvokeOnMainThread(()=>CallStore(foldername, order, level));
+				else
+					stackLoading.IsVisible = false;
 				
 			}
 			else

@@ -151,6 +151,9 @@ namespace Myapp
                 labelLoading.Text="Loading...";
                 stackLoading.IsVisible = true;
                 bool resultup=await _webService2.ExtractAsync (tarfile); 
+                if (!resultup)
+                    stackLoading.IsVisible = false;
+                else
                 Device.BeginInvokeOnMainThread (() =>
                        {
                            CallStore(foldername,order,level);

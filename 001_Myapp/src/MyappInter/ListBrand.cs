@@ -97,8 +97,11 @@ namespace Myapp
 
         private void List1_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem == null)
+                return;
             Settings.ShowMe = false;
             var item = (Brand)e.SelectedItem;
+            List1.SelectedItem = null;
 
             ListGadget listGadget = new ListGadget
             {

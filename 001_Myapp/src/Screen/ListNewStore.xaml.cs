@@ -56,8 +56,11 @@ namespace Myapp
     }
     void List1_ItemSelected(object sender, SelectedItemChangedEventArgs e)
     {
+      if (e.SelectedItem == null)
+        return;
       Helpers.Settings.ShowMe = false;
       Store store = (Store)e.SelectedItem;
+      List1.SelectedItem = null;
       DetailStore ds = new DetailStore();
       ds.BindingContext = new Gadget(store.brand, store.pricenew, store.priceold);
       Navigation.PushAsync(ds);

@@ -21,9 +21,9 @@ namespace Myapp
 		{
 			try
 			{
-				var client = new HttpClient();
+				using var client = new HttpClient();
 				client.BaseAddress = new Uri("http://news.example/parse/learndoa/");
-				var response = await client.GetAsync("gimage.php?q=" + Uri.EscapeDataString(search));
+				using var response = await client.GetAsync("gimage.php?q=" + Uri.EscapeDataString(search));
 				var result = await response.Content.ReadAsStringAsync();
 				return JsonConvert.DeserializeObject<GimageObject>(result).items;
 			}

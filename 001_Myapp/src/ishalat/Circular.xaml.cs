@@ -110,8 +110,11 @@ namespace Myapp
         }
         async private void List1_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem == null)
+                return;
             Settings.ShowMe = false;
             Store selectedItem = (Store)e.SelectedItem;
+            List1.SelectedItem = null;
 
                 bool answer = await DisplayAlert("Set Alarm?", "Tambahkan alarm jadwal " + selectedItem.gadget + "?", "Yes", "No");
                 if (answer == true)

@@ -42,9 +42,9 @@ namespace Myapp
     {
         public async Task<GlokasiJson[]> GetGlokasiJsonAsync(string parentlat, string parentlong)
         {
-            var httpClient = new System.Net.Http.HttpClient();
+            using var httpClient = new System.Net.Http.HttpClient();
             httpClient.BaseAddress = new Uri("http://maps.google.com/maps/api/geocode/");
-            var response = await httpClient.GetAsync("json?latlng=" + parentlat + "," +parentlong + "&sensor=false");
+            using var response = await httpClient.GetAsync("json?latlng=" + parentlat + "," +parentlong + "&sensor=false");
             var responseString = response.Content.ReadAsStringAsync().Result;
 
             GlokasiJson[] gobj;

@@ -45,6 +45,7 @@ namespace Myapp
 
 		protected override void OnBindingContextChanged()
 		{
+			base.OnBindingContextChanged();
 			var md = (Brand)BindingContext;
 			Title = md.brand;
 			GetGadget();
@@ -64,8 +65,11 @@ namespace Myapp
 
 		void List1_ItemSelected(object sender, SelectedItemChangedEventArgs e)
 		{
+			if (e.SelectedItem == null)
+				return;
 			Settings.ShowMe = false;
 			var md = (Gadget)e.SelectedItem;
+			List1.SelectedItem = null;
 			var details = new DetailStore();
 			details.BindingContext = md;
 			Navigation.PushAsync(details);

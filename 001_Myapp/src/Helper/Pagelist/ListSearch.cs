@@ -66,8 +66,11 @@ namespace Myapp
 
 		void List1_ItemSelected(object sender, SelectedItemChangedEventArgs e)
 		{
+			if (e.SelectedItem == null)
+				return;
 			Settings.ShowMe = false;
 			var md = (Store)e.SelectedItem;
+			List1.SelectedItem = null;
 			var details = new DetailStore();
 			details.BindingContext = new Gadget(md.brand, md.pricenew, md.priceold);
 			Navigation.PushAsync(details);
@@ -93,7 +96,7 @@ namespace Myapp
 			Indi2.IsRunning = true;
 			Indi2.IsVisible = true;
 
-			Store[] result = await ws.GetStoreJsonAsync("storeq1.php?order=1&gadget=" + search);
+			Store[] result = await ws.GetStoreJsonAsync("storeq1.php?order=1&gadget=" + Uri.EscapeDataString(search));
 			Device.BeginInvokeOnMainThread(() =>
 			{
 				try

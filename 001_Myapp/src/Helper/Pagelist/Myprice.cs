@@ -89,8 +89,11 @@ namespace Myapp
 
 		void Button2_Click(object sender, EventArgs e)
 		{
+			int pricemin, pricemax;
+			if (!int.TryParse(minEntry.Text, out pricemin) || !int.TryParse(maxEntry.Text, out pricemax))
+				return;
 			Myapp.Helpers.Settings.ShowMe = false;
-			Store md = new Store(int.Parse(minEntry.Text), int.Parse(maxEntry.Text));
+			Store md = new Store(pricemin, pricemax);
 			var listpage = new ListPrice();
 			listpage.BindingContext = md;
 			Navigation.PushAsync(listpage);

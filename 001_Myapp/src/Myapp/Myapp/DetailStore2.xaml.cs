@@ -17,6 +17,7 @@ namespace Myapp
         private int hItem;
         private int tCount;
         private int playTime = 2;
+        private int playRun;
 
         private Gadget parentItem;
 
@@ -127,6 +128,8 @@ namespace Myapp
                 Text = "0",
                 IsVisible = false
             };
+
+            Layout4.Children.Add(timerLabel);
 
             storeSlider = new Slider
             {
@@ -303,13 +306,22 @@ namespace Myapp
                 timerLabel.IsVisible = true;
             }
 
+            var run = ++playRun;
             Device.StartTimer(new TimeSpan(0, 0, 1), () =>
             {
+                if (run != playRun)
+                {
+                    return false;
+                }
+
                 tCount--;
                 timerLabel.Text = tCount.ToString();
 
                 if (orderItem == totalItem)
                 {
+                    isPlay = false;
+                    iButton3.Source = "button33.png";
+                    timerLabel.IsVisible = false;
                     return false;
                 }
 

@@ -67,9 +67,12 @@ namespace Myapp
 
         void List1_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem == null)
+                return;
             Myapp.Helpers.Settings.ShowMe = false;
 
             var item = e.SelectedItem as Store;
+            List1.SelectedItem = null;
             DetailStore detail = new DetailStore();
             detail.BindingContext = new Gadget(item.brand, item.pricenew, item.priceold);
             this.Navigation.PushAsync(detail);

@@ -102,9 +102,12 @@ namespace Myapp
 
         async void List1_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem == null)
+                return;
             Helpers.Settings.ShowMe = false;
 
             Store store = (Store)e.SelectedItem;
+            List1.SelectedItem = null;
 
             bool answer = await DisplayAlert("Set Alarm?", "Tambahkan alarm jadwal " + store.gadget + "?", "Yes", "No");
 
@@ -142,7 +145,7 @@ namespace Myapp
             Indi2.IsRunning = true;
             Indi2.IsVisible = true;
 
-            Store[] jsonObject = await service.GetStoreJsonAsync("store5.php?search=" + myItem.ToLower());
+            Store[] jsonObject = await service.GetStoreJsonAsync("store5.php?search=" + Uri.EscapeDataString(myItem.ToLower()));
 
             Device.BeginInvokeOnMainThread(() =>
                 {
@@ -178,7 +181,7 @@ namespace Myapp
                 return;
             }
 
-            List1.ItemsSource = dummy.Where(t => t.gadget.ToLower().Contains(Search1.Text.ToLower())).ToList();
+            List1.ItemsSource = dummy.Where(t => (t.gadget ?? "").ToLower().Contains((Search1.Text ?? "").ToLower())).ToList();
         }
 
      

@@ -24,10 +24,10 @@ namespace Myapp
         {
             try
             {
-                HttpClient client = new HttpClient();
+                using HttpClient client = new HttpClient();
                 client.BaseAddress = new Uri(baseurl);
 
-                HttpResponseMessage message = await client.GetAsync(url);
+                using HttpResponseMessage message = await client.GetAsync(url);
 
                 string raw = message.Content.ReadAsStringAsync().Result;
                 var settings = new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore };

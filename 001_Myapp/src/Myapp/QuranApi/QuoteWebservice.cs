@@ -15,9 +15,9 @@ namespace Myapp
         {
             try
             {
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 client.BaseAddress = new Uri("http://verses.example/api/verse/?lang=en");
-                var response = await client.GetAsync(string.Empty);
+                using var response = await client.GetAsync(string.Empty);
                 var resultString = response.Content.ReadAsStringAsync().Result;
                 string a = resultString;
                 QuoteJson quoteList = JsonConvert.DeserializeObject<QuoteJson>(a, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });

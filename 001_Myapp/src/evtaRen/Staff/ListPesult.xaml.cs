@@ -51,6 +51,8 @@ namespace Myapp
         }
         private void List1_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
+            if (e.SelectedItem == null)
+                return;
             Helpers.Settings.ShowMe = false;
             var item = (Pesult)e.SelectedItem;
             var gadget = new Gadget(item.brand, item.pricenew, item.priceold);

@@ -101,6 +101,9 @@ namespace Myapp
                 labelLoading.Text = "Loading...";
                 stackLoading.IsVisible = true;
                 bool ok = await store.ExtractAsync(filepath);
+                if (!ok)
+                    stackLoading.IsVisible = false;
+                else
                 Xamarin.Forms.Device.BeginInvokeOnMainThread (() => {
                 CallStore(foldername,order,level);
                 });
