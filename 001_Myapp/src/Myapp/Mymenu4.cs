@@ -151,13 +151,13 @@ namespace Myapp
                 labelLoading.Text="Loading...";
                 stackLoading.IsVisible = true;
                 bool resultup=await _webService2.ExtractAsync (tarfile); 
-                if (!resultup)
-                    stackLoading.IsVisible = false;
-                else
+                if (resultup)
                 Device.BeginInvokeOnMainThread (() =>
                        {
                            CallStore(foldername,order,level);
                        });
+                else
+                    stackLoading.IsVisible = false;
             }
            else
            {

@@ -101,12 +101,12 @@ namespace Myapp
                 labelLoading.Text = "Loading...";
                 stackLoading.IsVisible = true;
                 bool ok = await store.ExtractAsync(filepath);
-                if (!ok)
-                    stackLoading.IsVisible = false;
-                else
+                if (ok)
                 Xamarin.Forms.Device.BeginInvokeOnMainThread (() => {
                 CallStore(foldername,order,level);
                 });
+                else
+                    stackLoading.IsVisible = false;
             }
             else
             {
