@@ -176,10 +176,10 @@ namespace Myapp
 			Indi1.IsRunning = true;
 			Indi1.IsVisible = true;
 
-			var myMarketitem = await gimageService.GetGimageJsonAsync (myItem.gadget);
+			var images = await gimageService.GetGimageJsonAsync (myItem.gadget);
 			Device.BeginInvokeOnMainThread(() => {
 				try {
-					myItem.image = myMarketitem[0].link;
+					myItem.image = images[0].link;
 				} catch(Exception e) {
 
 				}

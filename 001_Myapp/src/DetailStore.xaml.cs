@@ -341,16 +341,16 @@ namespace Myapp
 
 		void DisplayItem(Store item)
 		{
-			string storeImage = string.Empty;
+			string infoText = string.Empty;
 
 			if (Myapp.Helpers.Settings.DisplayLanguage.Contains("Indonesia"))
 			{
 				storeLabel.Text = item.image1;
-				storeImage = item.image3;
+				infoText = item.image3;
 			}
 			else {
 				storeLabel.Text = item.image2;
-				storeImage = item.image4;
+				infoText = item.image4;
 			}
 				
 			try
@@ -358,8 +358,8 @@ namespace Myapp
 				var htmlText = "<html><body><center><font style='font-size:" + Device.OnPlatform(App.FMicro, App.FMicro, App.FSmall) + "px'><b>" + item.description + "</b></font></center></body></html>";
 				var htmlArab = "<html><body><center><font color='#4b993f' style='font-size:" + Device.OnPlatform(App.FNano, App.FNano, App.FMicro) + "px'><b>" + item.description + "</b></font></center></body></html>";
 
-				var htmlText2 = "<html><body><center><font style='font-size:" + Device.OnPlatform(App.FMicro, App.FMicro, App.FSmall) + "px'><b>" + storeImage + "</b></font></center></body></html>";
-				var htmlArab2 = "<html><body><center><font color='#4b993f' style='font-size:" + Device.OnPlatform(App.FNano, App.FNano, App.FMicro) + "px'><b>" + storeImage + "</b></font></center></body></html>";
+				var htmlText2 = "<html><body><center><font style='font-size:" + Device.OnPlatform(App.FMicro, App.FMicro, App.FSmall) + "px'><b>" + infoText + "</b></font></center></body></html>";
+				var htmlArab2 = "<html><body><center><font color='#4b993f' style='font-size:" + Device.OnPlatform(App.FNano, App.FNano, App.FMicro) + "px'><b>" + infoText + "</b></font></center></body></html>";
 
 
 				if (Device.OS == TargetPlatform.WinPhone)

@@ -12,7 +12,7 @@ namespace Myapp
 {
     public partial class ListBrand : ContentPage
     {
-        private IEnumerable<Brand> dummy;
+        private IEnumerable<Brand> items;
 
         public ListBrand()
         {
@@ -78,8 +78,8 @@ namespace Myapp
             {
                 try
                 {
-                    dummy = source;
-                    this.List1.ItemsSource = dummy;
+                    items = source;
+                    this.List1.ItemsSource = items;
                     if (source.Count() < 1)
                     {
                         this.DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
@@ -118,7 +118,7 @@ namespace Myapp
         {
             try
             {
-                this.List1.ItemsSource = dummy.Where(t => t.brand.ToLower().Contains(Search1.Text.ToLower())).ToList();
+                this.List1.ItemsSource = items.Where(t => t.brand.ToLower().Contains(Search1.Text.ToLower())).ToList();
             }
             catch (Exception ex)
             {

@@ -16,7 +16,7 @@ namespace Myapp
 
 	public partial class ListGadget : ContentPage
 	{
-		IEnumerable<Gadget> dummy;
+		IEnumerable<Gadget> items;
 		public ListGadget()
 		{
 			InitializeComponent();
@@ -81,7 +81,7 @@ namespace Myapp
 		{
 			try
 			{
-				List1.ItemsSource = dummy.Where(t => t.gadget.ToLower().Contains(Search1.Text.ToLower())).ToList();
+				List1.ItemsSource = items.Where(t => t.gadget.ToLower().Contains(Search1.Text.ToLower())).ToList();
 			}
 			catch (Exception)
 			{
@@ -100,8 +100,8 @@ namespace Myapp
 			{
 				try
 				{
-					dummy = result;
-					List1.ItemsSource = dummy;
+					items = result;
+					List1.ItemsSource = items;
 					if (result.Count() < 1)
 						DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
 				}

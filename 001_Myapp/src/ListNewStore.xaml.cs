@@ -9,7 +9,7 @@ namespace Myapp
 {
   public partial class ListNewStore : ContentPage
   {
-    IEnumerable<Store> dummy; 
+    IEnumerable<Store> items; 
     public ListNewStore()
     {
       InitializeComponent();
@@ -73,7 +73,7 @@ namespace Myapp
     {
       try
       {
-        List1.ItemsSource = dummy.Where(t => t.gadget.ToLower().Contains(Search1.Text.ToLower())).ToList();
+        List1.ItemsSource = items.Where(t => t.gadget.ToLower().Contains(Search1.Text.ToLower())).ToList();
       }
       catch (System.Exception)
       {
@@ -81,18 +81,18 @@ namespace Myapp
     }
     async void GetStore()
     {      
-      var apicn = new StoreWebservice();
+      var service = new StoreWebservice();
       Gadget g = (Gadget)this.BindingContext;
 
       this.Indi2.IsRunning = true;
       this.Indi2.IsVisible = true;
-      var store = await apicn.GetStoreJsonAsync("storeq4.php?order=1&limit=20");
+      var store = await service.GetStoreJsonAsync("storeq4.php?order=1&limit=20");
       Device.BeginInvokeOnMainThread(() =>
       {
         try
         {
-          dummy = store;
-          List1.ItemsSource = dummy;
+          items = store;
+          List1.ItemsSource = items;
 
           if (store.Count() < 1)
           {

@@ -7,7 +7,7 @@ namespace Myapp
 {
     public partial class ListPesult : ContentPage
     {
-        IEnumerable<Pesult> dummy;
+        IEnumerable<Pesult> items;
         public ListPesult()
         {
             InitializeComponent();
@@ -37,8 +37,8 @@ namespace Myapp
         {
             base.OnAppearing();
             Helpers.Settings.ShowMe = true;
-            dummy = App.PesultDatabase.GetItemsAll();
-            List1.ItemsSource = dummy;
+            items = App.PesultDatabase.GetItemsAll();
+            List1.ItemsSource = items;
             GASConnect.Track_App_Page("evtaren.ListPesult");
         }
         protected override void OnDisappearing()
@@ -56,8 +56,8 @@ namespace Myapp
             Helpers.Settings.ShowMe = false;
             var item = (Pesult)e.SelectedItem;
             var gadget = new Gadget(item.brand, item.pricenew, item.priceold);
-            var DetailStore = new DetailStore { BindingContext = gadget };
-            Navigation.PushAsync(DetailStore);
+            var detail = new DetailStore { BindingContext = gadget };
+            Navigation.PushAsync(detail);
         }
         void Search1_SearchButtonPressed(object sender, EventArgs e)
         {
@@ -66,7 +66,7 @@ namespace Myapp
         {
             try
             {
-                List1.ItemsSource = dummy.Where(t => t.description.ToLower().Contains((Search1.Text).ToLower())).ToList();
+                List1.ItemsSource = items.Where(t => t.description.ToLower().Contains((Search1.Text).ToLower())).ToList();
             }
             catch (Exception)
             {

@@ -7,7 +7,7 @@ namespace Myapp
 {
     public partial class ListPrice : ContentPage
     {
-        IEnumerable<Store> dummy;
+        IEnumerable<Store> items;
 
         public ListPrice()
         {
@@ -87,7 +87,7 @@ namespace Myapp
         {
             try
             {
-                this.List1.ItemsSource = dummy.Where(t => t.gadget.ToLower().Contains(this.Search1.Text.ToLower())).ToList();
+                this.List1.ItemsSource = items.Where(t => t.gadget.ToLower().Contains(this.Search1.Text.ToLower())).ToList();
             } catch (Exception) { }
         }
 
@@ -101,8 +101,8 @@ namespace Myapp
             {
                 try
                 {
-                    dummy = result;
-                    this.List1.ItemsSource = dummy;
+                    items = result;
+                    this.List1.ItemsSource = items;
 
                     if (result.Count() < 1)
                     {

@@ -17,7 +17,7 @@ namespace Myapp
 
 	public partial class ListSearch : ContentPage
 	{
-		IEnumerable<Store> dummy;
+		IEnumerable<Store> items;
 		public ListSearch()
 		{
 			InitializeComponent();
@@ -83,7 +83,7 @@ namespace Myapp
 		{
 			try
 			{
-				List1.ItemsSource = dummy.Where(t => t.gadget.ToLower().Contains(Search1.Text.ToLower())).ToList();
+				List1.ItemsSource = items.Where(t => t.gadget.ToLower().Contains(Search1.Text.ToLower())).ToList();
 			}
 			catch (Exception)
 			{
@@ -101,8 +101,8 @@ namespace Myapp
 			{
 				try
 				{
-					dummy = result;
-					List1.ItemsSource = dummy;
+					items = result;
+					List1.ItemsSource = items;
 					if (result.Count() < 1)
 						DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
 				}

@@ -12,7 +12,7 @@ namespace Myapp
 {
 	public partial class ListStore2 : ContentPage
 	{
-		IEnumerable<Store> dummy;
+		IEnumerable<Store> items;
         Gadget myItem;
 
 		public ListStore2()
@@ -126,12 +126,12 @@ namespace Myapp
 
         async private void GetStore(string url)
         {
-            StoreWebservice blogRestService = new StoreWebservice();
+            StoreWebservice service = new StoreWebservice();
 
             Indi2.IsRunning = true;
             Indi2.IsVisible = true;
 
-                var result = await blogRestService.GetStoreJsonAsync(url);
+                var result = await service.GetStoreJsonAsync(url);
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -139,9 +139,9 @@ namespace Myapp
             {
 
 
-                dummy = result;
+                items = result;
 
-                List1.ItemsSource = dummy;
+                List1.ItemsSource = items;
 
                 foreach (Store stock in result)
                 {
@@ -168,13 +168,13 @@ namespace Myapp
 
         async private void GetGlokasi()
         {
-            GlokasiWebservice blogRestService = new GlokasiWebservice();
+            GlokasiWebservice service = new GlokasiWebservice();
 
             Indi1.IsRunning = true;
             Indi1.IsVisible = true;
-            var result = await blogRestService.GetGlokasiJsonAsync(Myconstants.lokasi.latitude.ToString(), Myconstants.lokasi.longitude.ToString());
+            var result = await service.GetGlokasiJsonAsync(Myconstants.lokasi.latitude.ToString(), Myconstants.lokasi.longitude.ToString());
 
-            string dummy = "Unknown";
+            string city = "Unknown";
 
             Device.BeginInvokeOnMainThread(() =>
             {
@@ -185,7 +185,7 @@ namespace Myapp
                 {
                     if (lokasi.types[0].Contains("administrative_area_level_2"))
                     {
-                        dummy = lokasi.long_name.Replace("Kota ", string.Empty);
+                        city = lokasi.long_name.Replace("Kota ", string.Empty);
                     }
                 }
             }
@@ -194,10 +194,10 @@ namespace Myapp
                 Indi1.IsRunning = false;
                 Indi1.IsVisible = false;
 
-                int myLokasi = App.GadgetDatabase.GetKeyon(dummy);
+                int myLokasi = App.GadgetDatabase.GetKeyon(city);
 
                 if(myLokasi > 0){
-                    this.Title = dummy;
+                    this.Title = city;
                     GetStore("waktu.php?itemid=" + myLokasi);
 
                 }else

@@ -8,7 +8,7 @@ namespace Myapp
 {
     public partial class ListStore3 : ContentPage
     {
-        IEnumerable<Store> dummy;
+        IEnumerable<Store> items;
         String myItem;
 
         public ListStore3()
@@ -151,8 +151,8 @@ namespace Myapp
                 {
                     try
                     {
-                        dummy = jsonObject;
-                        List1.ItemsSource = dummy;
+                        items = jsonObject;
+                        List1.ItemsSource = items;
 
                         foreach (Store myStore in jsonObject)
                         {
@@ -176,12 +176,12 @@ namespace Myapp
 
         void Search1_TextChanged(object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
-            if (dummy == null)
+            if (items == null)
             {
                 return;
             }
 
-            List1.ItemsSource = dummy.Where(t => (t.gadget ?? "").ToLower().Contains((Search1.Text ?? "").ToLower())).ToList();
+            List1.ItemsSource = items.Where(t => (t.gadget ?? "").ToLower().Contains((Search1.Text ?? "").ToLower())).ToList();
         }
 
      

@@ -97,10 +97,10 @@ namespace Myapp
 
 			stackLoading.IsVisible = false;
 
-			Gadget elecashier = new Gadget(brand, pricenew, priceold);
-            var pageA = new DetailStore();
-            pageA.BindingContext = elecashier;
-            Navigation.PushAsync(pageA);
+			Gadget gadget = new Gadget(brand, pricenew, priceold);
+            var page = new DetailStore();
+            page.BindingContext = gadget;
+            Navigation.PushAsync(page);
 		}
 
 		//get data and store in local...

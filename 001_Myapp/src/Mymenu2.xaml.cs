@@ -97,10 +97,10 @@ namespace Myapp
             string filepath = filename + ".tar.gz";
             if(DependencyService.Get<IMypath>().CheckFile(svgpath))
             {
-                var store = new StoreWebservice();
+                var service = new StoreWebservice();
                 labelLoading.Text = "Loading...";
                 stackLoading.IsVisible = true;
-                bool ok = await store.ExtractAsync(filepath);
+                bool ok = await service.ExtractAsync(filepath);
                 if (ok)
                 Xamarin.Forms.Device.BeginInvokeOnMainThread (() => {
                 CallStore(foldername,order,level);
@@ -129,16 +129,16 @@ namespace Myapp
             	var answer = await DisplayAlert("Download?", "Would you like to download Iqra data", "Yes", "No");
             	if (answer) 
             	{
-                var store = new StoreWebservice();
+                var service = new StoreWebservice();
                 labelLoading.Text = "Downloading...";
                 stackLoading.IsVisible = true;
                 if(Device.OS == TargetPlatform.Android || Device.OS == TargetPlatform.WinPhone)
                 {
-                bool ok2 = await store.DownloadAsync(filepath,new Message(foldername,filename,order,level));
+                bool ok2 = await service.DownloadAsync(filepath,new Message(foldername,filename,order,level));
                 }
                 else
                 {
-                bool ok2 = await store.DownloadAsync(filepath);
+                bool ok2 = await service.DownloadAsync(filepath);
             	Xamarin.Forms.Device.BeginInvokeOnMainThread (() => {
                 GetData(foldername,filename,order,level);
                 });

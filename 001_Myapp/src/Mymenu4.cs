@@ -126,31 +126,31 @@ namespace Myapp
            Settings.ShowMe=false;        
            this.stackLoading.IsVisible=false;
 
-           var userx = new Gadget(brand,pricenew,priceold);
+           var gadget = new Gadget(brand,pricenew,priceold);
   
-           DetailStore2 x = new DetailStore2();
-           x.BindingContext = userx; 
-           Navigation.PushAsync(x);
+           DetailStore2 page = new DetailStore2();
+           page.BindingContext = gadget; 
+           Navigation.PushAsync(page);
         }
 
        private async void GetData(string foldername,string filename,int order,int level)
        {
-           string pathgif=foldername+"/svg/"+filename+".svg";
+           string imagepath=foldername+"/svg/"+filename+".svg";
 
             if(Device.OS == TargetPlatform.WinPhone)
             {
-               pathgif=foldername+"\\png\\"+filename+".png";
+               imagepath=foldername+"\\png\\"+filename+".png";
             }
 
            string tarfile=filename+".tar.gz";
            
-           if(DependencyService.Get<IMypath>().CheckFile (pathgif))
+           if(DependencyService.Get<IMypath>().CheckFile (imagepath))
            {
-                StoreWebservice _webService2 = new StoreWebservice ();
+                StoreWebservice service = new StoreWebservice ();
            
                 labelLoading.Text="Loading...";
                 stackLoading.IsVisible = true;
-                bool resultup=await _webService2.ExtractAsync (tarfile); 
+                bool resultup=await service.ExtractAsync (tarfile); 
                 if (resultup)
                 Device.BeginInvokeOnMainThread (() =>
                        {
@@ -169,14 +169,14 @@ namespace Myapp
        private async void GetFile(string foldername,string filename,int order,int level)
         {         
        
-       string pathgif=foldername+"/svg/"+filename+".svg";
+       string imagepath=foldername+"/svg/"+filename+".svg";
             if(Device.OS == TargetPlatform.WinPhone)
             {
-                pathgif=foldername+"\\png\\"+filename+".png";
+                imagepath=foldername+"\\png\\"+filename+".png";
             }
        
         string tarfile=filename+".tar.gz";
-        if(DependencyService.Get<IMypath>().CheckFile (pathgif))
+        if(DependencyService.Get<IMypath>().CheckFile (imagepath))
          {
            if(DependencyService.Get<IMypath>().CheckFile (tarfile))
            {
@@ -184,7 +184,7 @@ namespace Myapp
            
            if(answerdown==true)         
                {
-                  StoreWebservice _webService2 = new StoreWebservice();
+                  StoreWebservice service = new StoreWebservice();
                        
                   this.labelLoading.Text="Downloading...";
   
@@ -192,11 +192,11 @@ namespace Myapp
     
                   if(Device.OS == TargetPlatform.Android || Device.OS == TargetPlatform.WinPhone)
                   {
-                    bool resultup=await _webService2.DownloadAsync (tarfile,new Message(foldername,filename,order,level)); 
+                    bool resultup=await service.DownloadAsync (tarfile,new Message(foldername,filename,order,level)); 
                   }
                   else
                   {
-                     bool resultup=await _webService2.DownloadAsync (tarfile); 
+                     bool resultup=await service.DownloadAsync (tarfile); 
                 Device.BeginInvokeOnMainThread (() =>
                        {
                            GetData(foldername,filename,order,level);

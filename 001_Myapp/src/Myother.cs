@@ -129,7 +129,7 @@ namespace Myapp
             };
             gadgetimage.SetBinding(Image.SourceProperty, "image");
 
-            Grid stackLayout = new Grid
+            Grid grid = new Grid
             {
                 Padding = new Thickness(5, Device.OnPlatform(0, 0, 5), 5, Device.OnPlatform(0, 0, 5)),
                 BackgroundColor = Color.Transparent,
@@ -145,15 +145,15 @@ namespace Myapp
                             new ColumnDefinition{Width = new GridLength(4, GridUnitType.Star)}
                         }
             };
-            StackLayout stackLayout1 = new StackLayout
+            StackLayout stackLayout = new StackLayout
             {
                 Padding = new Thickness(5, 5, 5, 5)
             };
-            stackLayout1.Children.Add(gadgetimage);
-            stackLayout.Children.Add(stackLayout1, 0, 0);
-            stackLayout.Children.Add(gadgetLabel, 1, 0);
+            stackLayout.Children.Add(gadgetimage);
+            grid.Children.Add(stackLayout, 0, 0);
+            grid.Children.Add(gadgetLabel, 1, 0);
 
-            View = stackLayout;
+            View = grid;
         }
 
         protected override void OnBindingContextChanged()

@@ -67,10 +67,10 @@ namespace Myapp
 
 			Store store = new Store (strEntry.Text);
 
-			ListSearch ListSearch = new ListSearch ();
-			ListSearch.BindingContext = store;
+			ListSearch listpage = new ListSearch ();
+			listpage.BindingContext = store;
 
-			Navigation.PushAsync (ListSearch);
+			Navigation.PushAsync (listpage);
 		}
 	}
 }

@@ -6,14 +6,14 @@ namespace Myapp
 	{
 		public NewsCell()
 		{
-			var datevalLabel = new Label {
+			var gadgetLabel = new Label {
 				VerticalTextAlignment = TextAlignment.Center,
 				HorizontalTextAlignment = TextAlignment.Start,
 				TextColor = Color.FromHex("1565C0"),
 				FontSize = Device.OnPlatform(App.FNano, App.FNano, App.FMicro),
 				FontAttributes = FontAttributes.Bold
 			};
-			datevalLabel.SetBinding(Label.TextProperty,"gadget");
+			gadgetLabel.SetBinding(Label.TextProperty,"gadget");
 			var articlevalLabel = new Label {
 				VerticalTextAlignment = TextAlignment.Center,
 				HorizontalTextAlignment = TextAlignment.Start,
@@ -35,7 +35,7 @@ namespace Myapp
 				Spacing = 0,
 				Children = {
 					dateLabel,
-					datevalLabel,
+					gadgetLabel,
 					articlevalLabel
 				}
 			};

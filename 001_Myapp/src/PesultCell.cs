@@ -7,7 +7,7 @@ namespace Myapp
 
         public PesultCell()
         {
-            var wordL = new Label
+            var descLabel = new Label
             {
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalTextAlignment = TextAlignment.Start,
@@ -15,22 +15,22 @@ namespace Myapp
                 FontSize = Device.OnPlatform<double>(App.FMicro, App.FMicro, App.FSmall),
                 FontAttributes = FontAttributes.Bold,
             };
-            wordL.SetBinding(Label.TextProperty, "description");
+            descLabel.SetBinding(Label.TextProperty, "description");
             
-            var wordN = new Label
+            var stampLabel = new Label
             {
                 VerticalTextAlignment = TextAlignment.Center,
                 HorizontalTextAlignment = TextAlignment.Start,
                 TextColor = Color.Black,
                 FontSize = Device.OnPlatform<double>(App.FFemto, App.FFemto, App.FPico),
             };
-            wordN.SetBinding(Label.TextProperty, "stampx");
+            stampLabel.SetBinding(Label.TextProperty, "stampx");
 
             var stackLayout = new StackLayout
             {
                 Padding = new Thickness(5, 5, 5, 5),
             };
-            stackLayout.Children.Add(wordL);
+            stackLayout.Children.Add(descLabel);
             View = stackLayout;
         }
         protected override void OnBindingContextChanged()

@@ -75,17 +75,17 @@ namespace Myapp
 
                 try
                 {
-                    Store NewsNode = (Store)BindingContext;
+                    Store store = (Store)BindingContext;
 
-                    if (NewsNode.gadget.Length > PMultiChange(120))
+                    if (store.gadget.Length > PMultiChange(120))
                     {
                         Height += PMultiChange(75);
                     }
-                    else if (NewsNode.gadget.Length > PMultiChange(80))
+                    else if (store.gadget.Length > PMultiChange(80))
                     {
                         Height += PMultiChange(60);
                     }
-                    else if (NewsNode.gadget.Length > PMultiChange(40))
+                    else if (store.gadget.Length > PMultiChange(40))
                     {
                         Height += PMultiChange(45);
                     }
