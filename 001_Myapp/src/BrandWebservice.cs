@@ -28,10 +28,9 @@ namespace Myapp
 
                     var result = response.Content.ReadAsStringAsync().Result;
 
-                    string json = result;
                     var myjson = new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore };
 
-                    BrandObject myDeserializedObjList = (BrandObject)JsonConvert.DeserializeObject<BrandObject>(json, myjson);
+                    BrandObject myDeserializedObjList = JsonConvert.DeserializeObject<BrandObject>(result, myjson);
 
                     return myDeserializedObjList.value.items;
                 } catch(NullReferenceException ne) {

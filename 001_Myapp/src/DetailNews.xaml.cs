@@ -100,15 +100,13 @@ namespace Myapp
 					new ColumnDefinition { Width = new GridLength (1, GridUnitType.Star) },
 				},
 			};
-			ScrollView scrollStore;
-			var scrollx = new ScrollView {
+			var scrollStore = new ScrollView {
 				Content = new StackLayout {
 					Children = {
 						storeLabel
 					}
 				}
 			};
-			scrollStore = scrollx as ScrollView;
 			grid2.Children.Add (scrollStore, 0, 0);
 
 

@@ -25,8 +25,7 @@ namespace Myapp
         }
         int PMultiChange(int source)
         {
-            int hasil = (int)(source * App.PMulti);
-            return hasil;
+            return (int)(source * App.PMulti);
         }
 
         protected override void OnBindingContextChanged()

@@ -28,10 +28,9 @@ namespace Myapp
 
                     var result = response.Content.ReadAsStringAsync().Result;
 
-                    string json = result;
                     var myjson = new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore };
 
-                    GadgetObject myDeserializedObjList = (GadgetObject)JsonConvert.DeserializeObject<GadgetObject>(json, myjson);
+                    GadgetObject myDeserializedObjList = JsonConvert.DeserializeObject<GadgetObject>(result, myjson);
 
                     return myDeserializedObjList.value.items;
                 } catch(NullReferenceException ne) {

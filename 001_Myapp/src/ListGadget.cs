@@ -7,13 +7,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 namespace Myapp
 {
-	using System;
-	using System.Collections.Generic;
-	using System.Linq;
-	using System.Net.Http;
-	using Xamarin.Forms;
-	using Xamarin.Forms.Xaml;
-
 	public partial class ListGadget : ContentPage
 	{
 		IEnumerable<Gadget> items;
@@ -27,7 +20,7 @@ namespace Myapp
 			List1.HasUnevenRows = true;
 			if (Device.OS == TargetPlatform.Android)
 				List1.RowHeight = PMultiChange(40);
-			List1.ItemSelected += new EventHandler<SelectedItemChangedEventArgs>(List1_ItemSelected);
+			List1.ItemSelected += List1_ItemSelected;
 			Search1.SearchButtonPressed += Search1_SearchButtonPressed;
 			Search1.TextChanged += Search1_TextChanged;
 

@@ -82,7 +82,6 @@ namespace Myapp
     async void GetStore()
     {      
       var service = new StoreWebservice();
-      Gadget g = (Gadget)this.BindingContext;
 
       this.Indi2.IsRunning = true;
       this.Indi2.IsVisible = true;
@@ -96,7 +95,7 @@ namespace Myapp
 
           if (store.Count() < 1)
           {
-            Task t = DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
+            DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
           }
         }
         catch (System.Exception)
@@ -110,8 +109,7 @@ namespace Myapp
 
     private int PMultiChange(int source)
     {
-        int hasil = (int)(source * App.PMulti);
-        return hasil;
+        return (int)(source * App.PMulti);
     }
   }
 }

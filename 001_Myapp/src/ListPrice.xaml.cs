@@ -106,7 +106,7 @@ namespace Myapp
 
                     if (result.Count() < 1)
                     {
-                        var t = this.DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
+                        this.DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
                     }
 
                 }
@@ -118,8 +118,7 @@ namespace Myapp
 
         int PMultiChange(int source)
         {
-            int hasil = (int)(source * App.PMulti);
-            return hasil;
+            return (int)(source * App.PMulti);
         }
     }
 }

@@ -150,7 +150,7 @@ namespace Myapp
 
                 if (result.Count() < 1)
                 {
-                    var ax = DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
+                    DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
                 }
                 
             }

@@ -113,7 +113,7 @@ namespace Myapp
 
             if (answer)
             {
-                Xamarin.Forms.DependencyService.Get<IMyalarm>().SaveAlarm(store.gadget, Int32.Parse(store.image2)); ;
+                Xamarin.Forms.DependencyService.Get<IMyalarm>().SaveAlarm(store.gadget, Int32.Parse(store.image2));
             }
          }
 
@@ -161,7 +161,7 @@ namespace Myapp
 
                         if (jsonObject.Count() < 1)
                         {
-                            var alert = DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
+                            DisplayAlert("Data Kosong", "Data tidak ditemukan silahkan mencoba yg lain", "OK");
                         }
                     }
                     catch (Exception)

@@ -106,14 +106,12 @@ namespace Myapp
 		//get data and store in local...
 		async void GetData(string foldername,string filename,int order, int level)
 		{
-			var imagePath = "";
-			var archiveName = "";
-			imagePath = $"{foldername}/svg/{filename}.svg";
+			var imagePath = $"{foldername}/svg/{filename}.svg";
 			
 			if(Device.OS == TargetPlatform.WinPhone)
 				imagePath = $"{foldername}\\png\\{filename}.png";
 
-			archiveName = $"{filename}.tar.gz";
+			var archiveName = $"{filename}.tar.gz";
 
 			var file = DependencyService.Get<IMypath>().CheckFile(imagePath);
 

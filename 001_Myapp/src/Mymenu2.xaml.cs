@@ -88,11 +88,10 @@ namespace Myapp
         
         async void GetData(string foldername,string filename,int order,int level)
         {
-        	string filetype = "svg";
-        	string svgpath = foldername + "/" + filetype + "/" + filename + ".svg";
+        	string svgpath = foldername + "/svg/" + filename + ".svg";
             if(Device.OS == TargetPlatform.WinPhone)
             {
-                svgpath = foldername + "\\" + "png" + "\\" + filename + ".png";
+                svgpath = foldername + "\\png\\" + filename + ".png";
             }
             string filepath = filename + ".tar.gz";
             if(DependencyService.Get<IMypath>().CheckFile(svgpath))
@@ -115,11 +114,10 @@ namespace Myapp
         }
         async void GetFile(string foldername,string filename,int order,int level)
         {
-        	string filetype = "svg";
-        	string svgpath = foldername + "/" + filetype + "/" + filename + ".svg";
+        	string svgpath = foldername + "/svg/" + filename + ".svg";
             if(Device.OS == TargetPlatform.WinPhone)
             {
-                svgpath = foldername + "\\" + "png" + "\\" + filename + ".png";
+                svgpath = foldername + "\\png\\" + filename + ".png";
             }
             string filepath = filename + ".tar.gz";
             if(DependencyService.Get<IMypath>().CheckFile(svgpath))
@@ -134,11 +132,11 @@ namespace Myapp
                 stackLoading.IsVisible = true;
                 if(Device.OS == TargetPlatform.Android || Device.OS == TargetPlatform.WinPhone)
                 {
-                bool ok2 = await service.DownloadAsync(filepath,new Message(foldername,filename,order,level));
+                await service.DownloadAsync(filepath,new Message(foldername,filename,order,level));
                 }
                 else
                 {
-                bool ok2 = await service.DownloadAsync(filepath);
+                await service.DownloadAsync(filepath);
             	Xamarin.Forms.Device.BeginInvokeOnMainThread (() => {
                 GetData(foldername,filename,order,level);
                 });

@@ -192,11 +192,11 @@ namespace Myapp
     
                   if(Device.OS == TargetPlatform.Android || Device.OS == TargetPlatform.WinPhone)
                   {
-                    bool resultup=await service.DownloadAsync (tarfile,new Message(foldername,filename,order,level)); 
+                    await service.DownloadAsync (tarfile,new Message(foldername,filename,order,level)); 
                   }
                   else
                   {
-                     bool resultup=await service.DownloadAsync (tarfile); 
+                     await service.DownloadAsync (tarfile); 
                 Device.BeginInvokeOnMainThread (() =>
                        {
                            GetData(foldername,filename,order,level);

@@ -1,15 +1,9 @@
 using System;
 using System.Linq;
 using Xamarin.Forms;
+using Myapp.Helpers;
 namespace Myapp
 {
-	using System;
-	using System.Linq;
-	using System.Net.Http;
-	using Xamarin.Forms;
-	using Xamarin.Forms.Xaml;
-	using Myapp.Helpers;
-
 	public partial class Myprice : ContentPage
 	{
 		Label minLabel;

@@ -19,8 +19,7 @@ namespace Myapp
                 client.BaseAddress = new Uri("http://verses.example/api/verse/?lang=en");
                 using var response = await client.GetAsync(string.Empty);
                 var resultString = response.Content.ReadAsStringAsync().Result;
-                string a = resultString;
-                QuoteJson quoteList = JsonConvert.DeserializeObject<QuoteJson>(a, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
+                QuoteJson quoteList = JsonConvert.DeserializeObject<QuoteJson>(resultString, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
                 return quoteList;
             }
             catch (NullReferenceException ecr)
