@@ -23,8 +23,8 @@ namespace Myapp
 			Indi3.BindingContext = Image1;
 
 			//Tambahan Baca Berita
-			Button5.BackgroundColor = Color.FromHex("0f5fb3");
-			Button5.TextColor = Color.FromHex("ffffff");
+			Button5.BackgroundColor = App.VeryDarkBlue;
+			Button5.TextColor = Color.White;
 			Button5.Font = Device.OnPlatform(
 				Font.SystemFontOfSize(App.FMicro,FontAttributes.Bold),
 				Font.SystemFontOfSize(App.FMicro,FontAttributes.Bold),

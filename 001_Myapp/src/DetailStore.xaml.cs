@@ -143,7 +143,7 @@ namespace Myapp
 			storeLabel = new Label {
 				VerticalTextAlignment = Xamarin.Forms.TextAlignment.Center,
 				HorizontalTextAlignment = Xamarin.Forms.TextAlignment.Center, 		
-				TextColor = Color.FromHex("0f5fb3"),
+				TextColor = App.VeryDarkBlue,
 				FontSize = Device.OnPlatform(App.FSmall, App.FSmall, App.FMedium),
 				FontAttributes = FontAttributes.Bold,
 				Text = string.Empty,
