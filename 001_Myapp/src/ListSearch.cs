@@ -89,7 +89,7 @@ namespace Myapp
 			Indi2.IsRunning = true;
 			Indi2.IsVisible = true;
 
-			Store[] result = await ws.GetStoreJsonAsync("storeq1.php?order=1&gadget=" + Uri.EscapeDataString(search));
+			Store[] result = await ws.GetStoreJsonAsync("storeq1.php?order=1&gadget=" + Uri.EscapeDataString(search ?? ""));
 			Device.BeginInvokeOnMainThread(() =>
 			{
 				try

@@ -37,7 +37,11 @@ namespace Myapp.Tests
 		public void Mysearch_lists_the_matching_items_or_says_there_are_none()
 		{
 			Phone.Start();
-			Phone.Do("open Mysearch", "type 1 makan", "tap Button2");
+			Phone.Do("open Mysearch", "tap Button2");
+			var all = Phone.WaitFor("row 24");
+			Assert.Contains("row 24", all);
+			Assert.DoesNotContain("row 25", all);
+			Phone.Do("back", "type 1 makan", "tap Button2");
 			var screen = Phone.WaitFor("row 1");
 			Assert.Contains("row 1: 3 | Doa sebelum makan 1.3", screen);
 			Assert.DoesNotContain("tidur", screen);
